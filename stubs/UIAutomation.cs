@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace System.Windows.Automation
 {
-    public enum TreeScope { Descendants = 4 }
+    public enum TreeScope { Descendants }
     public class AutomationProperty { }
     public class ElementNotAvailableException : Exception { }
     public class Condition { internal Func<string, bool> Matches; }
